@@ -1,0 +1,7 @@
+namespace FuelCalculator
+{
+    static class Constants
+    {
+        public static double LitresToImperialGallons = 0.21997;
+    }
+}
