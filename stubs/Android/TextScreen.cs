@@ -16,7 +16,7 @@ namespace Xamarin.Forms.Platform.Android
         readonly List<AlertArguments> alerts = new List<AlertArguments>();
 
         /// <summary>
-        /// The page on the display, under the side menu when that is open
+        /// The page on the display: the side menu when that is open
         /// </summary>
         public Page Page { get; private set; }
 
@@ -27,8 +27,6 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         FlyoutPage Root => app.MainPage as FlyoutPage;
-
-        Page Shown => Root != null && Root.IsPresented ? Root.Flyout : Page;
 
         /// <summary>
         /// Shows the app, then takes each input line until the input ends
@@ -71,7 +69,7 @@ namespace Xamarin.Forms.Platform.Android
             }
             while (page is FlyoutPage || page is NavigationPage)
             {
-                page = page is FlyoutPage root ? root.Detail : ((NavigationPage)page).CurrentPage;
+                page = page is FlyoutPage root ? (root.IsPresented ? root.Flyout : root.Detail) : ((NavigationPage)page).CurrentPage;
             }
             if (page != Page)
             {
@@ -83,7 +81,7 @@ namespace Xamarin.Forms.Platform.Android
 
         static IEnumerable<Page> Pages(Page page)
         {
-            IEnumerable<Page> children = page is FlyoutPage root ? new[] { root.Flyout, root.Detail } : page.Navigation.NavigationStack.Where(child => child != page);
+            IEnumerable<Page> children = page is FlyoutPage root ? new[] { root.Flyout, root.Detail } : page is NavigationPage ? page.Navigation.NavigationStack : new Page[0];
             return new[] { page }.Concat(children.SelectMany(Pages));
         }
 
@@ -105,11 +103,11 @@ namespace Xamarin.Forms.Platform.Android
                     }
                     return null;
                 case "set" when words.Length == 3:
-                    return Set(Views(Shown).FirstOrDefault(view => view.StyleId == words[1]), words[2]);
+                    return Set(Views(Page).FirstOrDefault(view => view.StyleId == words[1]), words[2]);
                 case "tap" when words.Length > 1:
                     return Tap(string.Join(" ", words.Skip(1)));
                 case "select" when words.Length == 2 && int.TryParse(words[1], out int row):
-                    ListView list = Views(Shown).OfType<ListView>().FirstOrDefault();
+                    ListView list = Views(Page).OfType<ListView>().FirstOrDefault();
                     var cells = (list as ITemplatedItemsView<Cell>)?.TemplatedItems;
                     if (cells == null || row < 1 || row > cells.Count)
                     {
@@ -153,8 +151,8 @@ namespace Xamarin.Forms.Platform.Android
                 alert.SetResult(text == alert.Accept);
                 return null;
             }
-            ToolbarItem item = Shown.ToolbarItems.FirstOrDefault(each => each.Text == text);
-            Button button = Views(Shown).OfType<Button>().FirstOrDefault(each => each.Text == text || each.StyleId == text);
+            ToolbarItem item = Page.ToolbarItems.FirstOrDefault(each => each.Text == text);
+            Button button = Views(Page).OfType<Button>().FirstOrDefault(each => each.Text == text || each.StyleId == text);
             if (item != null)
             {
                 ((IMenuItemController)item).Activate();
@@ -184,13 +182,12 @@ namespace Xamarin.Forms.Platform.Android
         string Render()
         {
             var text = new StringBuilder();
-            Page page = Shown;
-            text.AppendLine("== " + (string.IsNullOrEmpty(page.Title) ? page.GetType().Name : page.Title) + " ==");
-            if (page.ToolbarItems.Count > 0)
+            text.AppendLine("== " + (string.IsNullOrEmpty(Page.Title) ? Page.GetType().Name : Page.Title) + " ==");
+            if (Page.ToolbarItems.Count > 0)
             {
-                text.AppendLine(string.Join(" ", page.ToolbarItems.Select(item => "[" + item.Text + "]")));
+                text.AppendLine(string.Join(" ", Page.ToolbarItems.Select(item => "[" + item.Text + "]")));
             }
-            foreach (View view in Views(page).Where(view => !(view is Layout<View>)))
+            foreach (View view in Views(Page).Where(view => !(view is Layout<View>)))
             {
                 text.AppendLine(Describe(view));
             }
