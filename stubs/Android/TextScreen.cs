@@ -51,7 +51,7 @@ namespace Xamarin.Forms.Platform.Android
             return failure != null ? failure + Environment.NewLine : Show();
         }
 
-        string Show()
+        public string Show()
         {
             MainThread.Instance.Run(Update);
             string text = null;
