@@ -80,7 +80,7 @@ namespace FuelCalculator
         /// <param name="e">Arguments</param>
         private async void SavePictureItem_Clicked(object sender, EventArgs e)
         {
-            string filename = "FuelGraph_" + DateTime.Now.ToString("yyyyMMddhhmmss") + ".jpg";
+            string filename = "FuelGraph_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
 
             Chart.SaveAsImage(filename);
 

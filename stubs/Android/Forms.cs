@@ -66,7 +66,8 @@ namespace Xamarin.Forms.Platform.Android
             try
             {
                 Post(_ => action(), null);
-                for (int quiet = 0; quiet < 100;)
+                // Two quiet turns in a row make the app idle; background work that never ends is given up on
+                for (int idle = 0, busy = 0; idle < 2 && busy < 100;)
                 {
                     Action next = null;
                     long completed = ThreadPool.CompletedWorkItemCount;
@@ -79,16 +80,17 @@ namespace Xamarin.Forms.Platform.Android
                     }
                     if (next != null)
                     {
-                        quiet = 0;
+                        idle = busy = 0;
                         Execute(next);
                     }
                     else if (ThreadPool.PendingWorkItemCount == 0 && ThreadPool.CompletedWorkItemCount == completed)
                     {
-                        break;
+                        idle++;
                     }
                     else
                     {
-                        quiet++;
+                        idle = 0;
+                        busy++;
                     }
                 }
             }
