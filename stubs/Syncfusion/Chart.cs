@@ -27,7 +27,7 @@ namespace Syncfusion.SfChart.XForms
 
         public override string ToString()
         {
-            string points = string.Join(" ", Series.SelectMany(s => s.Points()).Select(p => "(" + p.Key.ToShortDateString() + ", " + p.Value + ")"));
+            string points = string.Join(" ", Series.SelectMany(s => BindingPaths.Points(s.ItemsSource, s.XBindingPath, s.YBindingPath)).Select(p => "(" + p.Key.ToShortDateString() + ", " + p.Value + ")"));
             return "Chart: " + PrimaryAxis?.Minimum?.ToShortDateString() + " to " + PrimaryAxis?.Maximum?.ToShortDateString() + " " + points;
         }
     }
@@ -37,11 +37,6 @@ namespace Syncfusion.SfChart.XForms
         public IEnumerable ItemsSource { get; set; }
         public string XBindingPath { get; set; }
         public string YBindingPath { get; set; }
-
-        internal IEnumerable<KeyValuePair<DateTime, object>> Points()
-        {
-            return BindingPaths.Points(ItemsSource, XBindingPath, YBindingPath);
-        }
     }
 
     public class DateTimeAxis
