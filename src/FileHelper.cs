@@ -24,18 +24,20 @@ namespace PlatformHelpers
         /// </summary>
         public static async Task<string> ReadTextAsync(string filename)
         {
-            if (!File.Exists(PathOf(filename)))
+            string path = PathOf(filename);
+            if (!File.Exists(path))
             {
                 return "";
             }
 
-            return await File.ReadAllTextAsync(PathOf(filename));
+            return await File.ReadAllTextAsync(path);
         }
 
         public static async Task WriteTextAsync(string filename, string text)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(PathOf(filename)));
-            await File.WriteAllTextAsync(PathOf(filename), text);
+            string path = PathOf(filename);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            await File.WriteAllTextAsync(path, text);
         }
 
         public static Task DeleteFileAsync(string filename)
