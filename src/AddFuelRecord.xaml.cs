@@ -17,7 +17,7 @@ namespace FuelCalculator
             {
                 FuelPrice.Text = App.settings.DefaultFuelPrice.ToString();
                 OdometerReading.Text = App.settings.OdometerReading.ToString();
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
 
             fuelRecord = new FuelRecord();
             BindingContext = fuelRecord;

@@ -233,8 +233,9 @@ namespace FuelCalculator
             {
                 // Any exception, not only a missing file, is swallowed and leaves this record's
                 // current values.
+                // The file holds the history as an array, so the last record saved is the one loaded.
                 string text = await FileHelper.ReadTextAsync(FileName);
-                Deserialize(text);
+                Deserialize(Newtonsoft.Json.Linq.JArray.Parse(text).Last.ToString());
             }
             catch (Exception)
             {

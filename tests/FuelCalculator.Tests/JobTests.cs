@@ -5,6 +5,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using Syncfusion.RangeNavigator.XForms;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace FuelCalculator.Tests
@@ -65,6 +66,24 @@ namespace FuelCalculator.Tests
             Assert.Contains("\"OdometerReading\":1400", File.ReadAllText(PathOf("Settings.fcr")));
             Assert.StartsWith("== History ==", Do("tap History"));
             Assert.StartsWith("== SettingsPage ==", Do("back", "tap Settings"));
+
+            var loaded = new FuelRecord();
+            loaded.Load().Wait();
+            Assert.Equal(1400, loaded.OdometerReading);
+            Assert.Equal(54.55, loaded.MilesPerGallon);
+
+            // The page fills in the settings on the main thread, as Android allows
+            File.WriteAllText(PathOf("Settings.fcr"), "{\"DefaultFuelPrice\":120.5,\"OdometerReading\":2000.0,\"HistoryFontSize\":\"Small\"}");
+            var offMainThread = new List<string>();
+            Entry price = null;
+            MainThread.Instance.Run(() =>
+            {
+                price = new AddFuelRecord().FindByName<Entry>("FuelPrice");
+                price.PropertyChanged += (sender, e) => { if (MainThread.Instance.IsInvokeRequired) offMainThread.Add(e.PropertyName); };
+            });
+
+            Assert.Equal("120.5", price.Text);
+            Assert.Empty(offMainThread);
         }
 
         [Fact]
