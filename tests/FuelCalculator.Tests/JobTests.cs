@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Syncfusion.RangeNavigator.XForms;
 using Xamarin.Forms;
@@ -45,7 +46,7 @@ namespace FuelCalculator.Tests
         }
 
         [Fact]
-        public void AddFuelRecordSavesRecordsAndTheOdometer()
+        public async Task AddFuelRecordSavesRecordsAndTheOdometer()
         {
             Start();
             Assert.Contains("MilesTravelled: 1000", Do("set OdometerReading 1000"));
@@ -68,7 +69,7 @@ namespace FuelCalculator.Tests
             Assert.StartsWith("== SettingsPage ==", Do("back", "tap Settings"));
 
             var loaded = new FuelRecord();
-            loaded.Load().Wait();
+            await loaded.Load();
             Assert.Equal(1400, loaded.OdometerReading);
             Assert.Equal(54.55, loaded.MilesPerGallon);
 
