@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using FuelCalculator.Droid;
+using Newtonsoft.Json;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -49,6 +51,14 @@ namespace FuelCalculator.Tests
         protected string PathOf(string filename)
         {
             return Path.Combine(folder, filename);
+        }
+
+        /// <summary>
+        /// The records in the history file
+        /// </summary>
+        protected List<FuelRecord> History()
+        {
+            return JsonConvert.DeserializeObject<List<FuelRecord>>(File.ReadAllText(PathOf("history.fcr")));
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 using Syncfusion.RangeNavigator.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -13,11 +12,6 @@ namespace FuelCalculator.Tests
 {
     public class JobTests : AppTest
     {
-        List<FuelRecord> History()
-        {
-            return JsonConvert.DeserializeObject<List<FuelRecord>>(File.ReadAllText(PathOf("history.fcr")));
-        }
-
         [Fact]
         public void StartShowsAddFuelRecordWithTheDefaultSettings()
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -19,11 +18,6 @@ namespace FuelCalculator.Tests
         static FuelRecord Record(int day, double price, double spend, double miles)
         {
             return new FuelRecord { Date = new DateTime(2026, 12, day), FuelPrice = price, TotalSpend = spend, MilesTravelled = miles };
-        }
-
-        List<FuelRecord> Saved()
-        {
-            return JsonConvert.DeserializeObject<List<FuelRecord>>(File.ReadAllText(PathOf("history.fcr")));
         }
 
         [Fact]
@@ -66,10 +60,10 @@ namespace FuelCalculator.Tests
         {
             File.WriteAllText(PathOf("history.fcr"), "[]");
             MainThread.Instance.Run(() => Record(1, 120, 50, 400).Save());
-            Assert.Single(Saved());
+            Assert.Single(History());
 
             MainThread.Instance.Run(() => Record(2, 130, 40, 300).Save());
-            Assert.Equal(new[] { 120.0, 130.0 }, Saved().Select(record => record.FuelPrice));
+            Assert.Equal(new[] { 120.0, 130.0 }, History().Select(record => record.FuelPrice));
         }
 
         [Fact]
@@ -80,7 +74,7 @@ namespace FuelCalculator.Tests
 
             MainThread.Instance.Run(() => Record(1, 130, 50, 400).Delete());
 
-            Assert.Equal(120, Saved().Single().FuelPrice);
+            Assert.Equal(120, History().Single().FuelPrice);
         }
 
         [Fact]
