@@ -29,7 +29,7 @@ namespace FuelCalculator
         {
             if (menu.TargetType == typeof(Graph))
             {
-                var text = await PlatformHelpers.FileHelper.ReadTextAsync("history.fcr");
+                var text = await PlatformHelpers.FileHelper.ReadTextAsync(App.historyFilename);
 
                 List<FuelRecord> fuelRecords = JsonConvert.DeserializeObject<List<FuelRecord>>(text);
 
